@@ -20,5 +20,22 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
         /// </summary>
         public UDFDownloadValidator() : base() { }
         #endregion
+
+        #region IUDFDownloadValidator implementation
+
+        /// <summary>
+        /// Hands a version 1 download to the version 1 validator, and any other download, null
+        /// included, to the generic one.
+        /// </summary>
+        public override ValidationResults Validate(TherapyDataContainers.DataParsing.UDF.UDFDownload obj)
+        {
+            if (obj is TherapyDataContainers.DataParsing.UDF.UDFv1.UDFv1Download udfv1Download)
+            {
+                return UDFv1DownloadValidator.ValidateUDFv1Download(udfv1Download);
+            }
+            return UDFvNDownloadValidator.ValidateUDFvNDownload(obj);
+        }
+
+        #endregion
     }
 }
