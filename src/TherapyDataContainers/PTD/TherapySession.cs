@@ -29,9 +29,9 @@ namespace Zentevik.Obtedex.TherapyDataContainers.PTD
         /// <summary>
         /// The events in time order.
         /// </summary>
-        public List<DeviceEvent> EventLog { get; } = new List<DeviceEvent>();
+        public List<DeviceEvent> EventLog { get; set; } = new List<DeviceEvent>();
 
-        public List<StatisticData> SessionStatistics { get; } = new List<StatisticData>();
+        public List<StatisticData> SessionStatistics { get; set; } = new List<StatisticData>();
 
         public bool HasStatisticData
         {

@@ -14,7 +14,7 @@ namespace Zentevik.Obtedex.TherapyDataContainers.DataParsing.UDF
 
         public TherapySessions Sessions { get; set; }
 
-        public List<UDFPacket> InvalidPackets { get; } = new List<UDFPacket>();
+        public List<UDFPacket> InvalidPackets { get; set; } = new List<UDFPacket>();
 
         /// <summary>
         /// Null when the device sent none.

@@ -25,7 +25,7 @@ namespace Zentevik.Obtedex.TherapyDataContainers.DataParsing.SmartCard.SmartCard
 
         public int ReadyForUse { get; set; }
 
-        public List<DeviceSetting> PrescriptionSettings { get; } = new List<DeviceSetting>();
+        public List<DeviceSetting> PrescriptionSettings { get; set; } = new List<DeviceSetting>();
 
         #endregion
     }
