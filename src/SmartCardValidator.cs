@@ -462,8 +462,11 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                 sessionDataValidationResults.AddAllResults(ReportRejectedSessions(ventilatorCDBv3.InvalidProfileSessions, ventilatorCDBv3.InvalidTrendSessions));
                 // Event-order checking runs only for VentilatorCDBv3. It runs after unmatched
                 // profile sessions have been removed above, so orphaned sessions are never
-                // checked.
-                sessionDataValidationResults.AddAllResults(ValidateProfileSessionGrammar(ventilatorCDBv3.ProfileSessions));
+                // checked. A null profile list has already been reported above.
+                if (ventilatorCDBv3.ProfileSessions is not null)
+                {
+                    sessionDataValidationResults.AddAllResults(ValidateProfileSessionGrammar(ventilatorCDBv3.ProfileSessions));
+                }
             }
 
             return sessionDataValidationResults;

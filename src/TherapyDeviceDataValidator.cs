@@ -230,10 +230,8 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                     // overlap checks compare against it even though it is discarded.
                     if (currentSession.Duration > TimeSpan.Zero && sessionResult.IsValid)
                     {
-                        // The key is the start time, so two kept sessions with the same start time
-                        // make Add throw. That happens outside the try block, so the exception
-                        // leaves this method and Validate's catch turns it into a single
-                        // UnknownError result.
+                        // The key is the start time. A session that starts with the previous one
+                        // overlaps it, so neither is kept and Add does not meet that key twice.
                         addedSessions.Add(currentSession.SessionStartTime, currentSession);
                     }
                     else if (currentSession.Duration == TimeSpan.Zero && sessionResult.IsValid)
@@ -298,10 +296,10 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                 DateTime previousStart = previousSession.SessionStartTime;
                 DateTime currentStart = currentSession.SessionStartTime;
 
-                // The bounds are strict. Sessions that only touch end to start, such as one ending
-                // at 10:00 and the next starting at 10:00, do not overlap. Two sessions with
-                // identical start and end times are not flagged either.
-                if(currentStart > previousStart && currentStart < previousEnd)
+                // The end bounds are strict. Sessions that only touch end to start, such as one
+                // ending at 10:00 and the next starting at 10:00, do not overlap. A session that
+                // starts with the previous one overlaps it when the previous one has a length.
+                if(currentStart >= previousStart && currentStart < previousEnd)
                 {
                     hasOverlap = true;
                 }            

@@ -77,11 +77,11 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                     // measures the previous session's length against the start as recorded.
                     DateTime originalSessionStartTime = sess.SessionStartTime;
                     
-                    // If a session starts with MaskDetected, it is a reconnect. After the first
-                    // session it may be merged into the previous kept one.
+                    // If a session starts with MaskDetected, it is a reconnect. Once a session has
+                    // been kept, it may be merged into the last kept one.
                     if (firstEvent.EventType == DeviceEventCategory.StateChangeEvent && ((StateChangeEvent)firstEvent).Type == StateChangeEventType.MaskDetected)
                     {
-                        if (i > 0)
+                        if (newSessions.Count > 0)
                         {
 
                             //Check for connect status
@@ -153,9 +153,9 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                     }
                     else if (firstEvent.EventType == DeviceEventCategory.StateChangeEvent && ((StateChangeEvent)firstEvent).Type == StateChangeEventType.NotDetectingMask)
                     {
-                        //Edit last event in previous session
-                        TherapySession prevSess = newSessions[newSessions.Count - 1];
-                        StateChangeEvent scEvent = prevSess.EventLog[prevSess.EventLog.Count - 1] as StateChangeEvent;
+                        //Edit last event in previous session; with no kept session there is none to merge into.
+                        TherapySession prevSess = newSessions.Count > 0 ? newSessions[newSessions.Count - 1] : null;
+                        StateChangeEvent scEvent = prevSess?.EventLog[prevSess.EventLog.Count - 1] as StateChangeEvent;
 
 
                         if (scEvent != null && scEvent.Type == StateChangeEventType.NotDetectingMask)
@@ -172,7 +172,7 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                             results.AddResult(new Microsoft.Practices.EnterpriseLibrary.Validation.ValidationResult("Unable to merge therapy sessions", sess, string.Empty, Zentevik.Obtedex.TherapyDataContainers.ParserValidationResultSeverity.Info.ToString(), null));
                         }
                     }
-                    else if (udfDownload.DataSource == Zentevik.Obtedex.TherapyDataContainers.Base.DeviceDataSource.EmAirExchange && i > 0)
+                    else if (udfDownload.DataSource == Zentevik.Obtedex.TherapyDataContainers.Base.DeviceDataSource.EmAirExchange && newSessions.Count > 0)
                     {
                         //check for the case where the reconnect events are not there.
                         TherapySession prevSess = newSessions[newSessions.Count - 1];
@@ -304,13 +304,14 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
 
         private static PressureHistogram MergeSessionHistograms(PressureHistogram hist1, PressureHistogram hist2)
         {
-            // Only bins with the same pressure type and pressure in both histograms are kept, and
-            // counters are summed only when FullType matches. Bins or counters found in just one
-            // histogram are not carried over.
+            // Bins with the same pressure type and pressure in both histograms are merged, and
+            // counters with the same FullType are summed. Bins or counters found in just one
+            // histogram are carried over as they are.
             PressureHistogram mergedHist = new PressureHistogram(hist1.HistogramStartTime);
             if (hist1 != null && hist2 != null)
             {
                 HistogramCountersAtPressure mergedPressureBin;
+                List<HistogramCountersAtPressure> unmatchedBins2 = new List<HistogramCountersAtPressure>(hist2);
                 foreach (HistogramCountersAtPressure tempCount1 in hist1)
                 {
                     mergedPressureBin = null;
@@ -318,24 +319,35 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                     {
                         if (tempCount1.HistogramPressureType == tempCount2.HistogramPressureType && tempCount1.Pressure == tempCount2.Pressure)
                         {
+                            unmatchedBins2.Remove(tempCount2);
                             // A new bin is built, so the input histograms are not changed.
                             mergedPressureBin = new HistogramCountersAtPressure(tempCount1.Pressure, tempCount1.HistogramPressureType);
+                            List<HistogramCounterStatistic> unmatchedCounters2 = new List<HistogramCounterStatistic>(tempCount2);
                             foreach (HistogramCounterStatistic count1 in tempCount1)
                             {
+                                int statValue = count1.StatValue;
                                 foreach (HistogramCounterStatistic count2 in tempCount2)
                                 {
                                     if (count1.FullType.Equals(count2.FullType))
                                     {
-                                        mergedPressureBin.Add(new HistogramCounterStatistic(count1.CounterType, count1.StatValue + count2.StatValue));
+                                        statValue += count2.StatValue;
+                                        unmatchedCounters2.Remove(count2);
                                         break;
                                     }
                                 }
+                                mergedPressureBin.Add(new HistogramCounterStatistic(count1.CounterType, statValue));
                             }
+                            unmatchedCounters2.ForEach(mergedPressureBin.Add);
                             mergedHist.Add(mergedPressureBin);
                             break;
                         }
                     }
+                    if (mergedPressureBin == null)
+                    {
+                        mergedHist.Add(tempCount1);
+                    }
                 }
+                unmatchedBins2.ForEach(mergedHist.Add);
             }
             else
             {

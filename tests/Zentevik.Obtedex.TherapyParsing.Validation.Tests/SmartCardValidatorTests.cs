@@ -187,6 +187,7 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation.Tests
                 cdb.InvalidTrendSessions.Add(Rejected(SessionErrorStatus.SessionCorrupted_Duplicate));
             }, String.Format(V.INVALID_PROFILE_SESSION_CHECKSUM_MSG, stamp), String.Format(V.INVALID_TREND_SESSION_DUPLICATE_MSG, stamp));
             AssertMessages(c => ((SleepDeviceCDB)c.CDB).ProfileSessions = null, V.INVALID_PROFILE_SESSION_LIST_NULL);
+            AssertMessages(c => c.CDB = new VentilatorCDBv3 { Version = 1, LongTermTrendSessions = Sessions() }, V.INVALID_PROFILE_SESSION_LIST_NULL);
             AssertMessages(c => ((SleepDeviceCDB)c.CDB).LongTermTrendSessions = null, V.INVALID_TREND_SESSION_LIST_NULL);
             AssertMessages(c => c.CDB = new SimpleComplianceEventCDB { Version = 1, InvalidSessions = new RawSessions { Rejected(SessionErrorStatus.SessionCorrupted_ChecksumMismatch) } },
                 String.Format(V.INVALID_TREND_SESSION_CHECKSUM_MSG, stamp), V.INVALID_TREND_SESSION_LIST_NULL);

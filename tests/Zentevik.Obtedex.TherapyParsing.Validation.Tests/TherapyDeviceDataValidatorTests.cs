@@ -134,6 +134,12 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation.Tests
 
             Assert.Equal(new[] { Start, Start.AddHours(1), Start.AddHours(2.5) }, results.Select(r => ((TherapySession)r.Target).SessionStartTime));
             Assert.Equal(0, data.Sessions.Count);
+
+            TherapySession corrected = Session(2, Start.AddHours(3), 2);
+            PatientTherapyDeviceData sameStart = Data(DeviceDataSource.SmartCard, Session(1, Start, 1), corrected, Session(3, Start.AddDays(1), 1));
+            corrected.SessionStartTime = Start;
+            Assert.Equal(new[] { "OverlappingSessions", "OverlappingSessions" }, Keys(new TherapyDeviceDataValidator().Validate(sameStart)));
+            Assert.Equal(new[] { 3 }, sameStart.Sessions.Select(s => s.SessionID));
         }
     }
 }

@@ -89,6 +89,10 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation.Tests
             second.StopCondition = 7;
             second.AddStatistics(new TherapyDeviceSummary());
             second.AddStatistics(Histogram(20, 1));
+            first.PressureHistogram.Add(new HistogramCountersAtPressure(6, HistogramPressureType.CPAP) { new HistogramCounterStatistic(HistogramCounterType.TimeAtPressure, 5) });
+            first.PressureHistogram.Add(new HistogramCountersAtPressure(10, HistogramPressureType.CPAP) { new HistogramCounterStatistic(HistogramCounterType.TimeAtPressure, 5) });
+            second.PressureHistogram.Add(new HistogramCountersAtPressure(10, HistogramPressureType.CPAP) { new HistogramCounterStatistic(HistogramCounterType.ApneaCount, 4) });
+            second.PressureHistogram.Add(new HistogramCountersAtPressure(12, HistogramPressureType.CPAP) { new HistogramCounterStatistic(HistogramCounterType.TimeAtPressure, 7) });
             UDFv1Download download = Download(DeviceDataSource.SmartCard, first, second);
 
             ValidationResults results = new UDFDownloadValidator().Validate(download);
@@ -105,8 +109,7 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation.Tests
             Assert.Equal(6, summary.MinTitratedCpap);
             Assert.Equal(3u, summary.FlexSetting);
             Assert.Equal(TimeSpan.FromMinutes(120), summary.ConnectTime);
-            HistogramCountersAtPressure bin = Assert.Single(merged.PressureHistogram);
-            Assert.Equal(new[] { 50, 3 }, bin.Select(c => c.StatValue));
+            Assert.Equal(new[] { "8:50,3", "6:5", "10:5,4", "12:7" }, merged.PressureHistogram.Select(b => b.Pressure + ":" + string.Join(",", b.Select(c => c.StatValue))));
         }
 
         [Fact]
@@ -158,7 +161,7 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation.Tests
         [Fact]
         public void VersionOneCountsOnlyItsOwnPacketsAndDropsEmptySessions()
         {
-            UDFv1Download download = Download(DeviceDataSource.SmartCard, Session(Start, 0, StateChangeEventType.BlowerOff), Session(Start.AddHours(2), -5, StateChangeEventType.BlowerOff),
+            UDFv1Download download = Download(DeviceDataSource.EmAirExchange, Session(Start, 0, StateChangeEventType.BlowerOff), Session(Start.AddHours(2), -5, StateChangeEventType.BlowerOff),
                 Session(Start.AddHours(4), 30, StateChangeEventType.BlowerOff));
             UDFv1Packet v1Packet = new UDFv1Packet();
             v1Packet.Errors.AddResult(new ValidationResult("v1 error", v1Packet, "Packet", "Error", null));
@@ -213,6 +216,10 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation.Tests
             Assert.Equal(new[] { StateChangeEventType.BlowerOn, StateChangeEventType.MaskDetected, StateChangeEventType.BlowerOff },
                 session.EventLog.Cast<StateChangeEvent>().Select(e => e.Type));
             Assert.Equal(TimeSpan.Zero, session.EventLog[0].EventRelativeTime);
+
+            UDFv1Download afterEmpty = Download(DeviceDataSource.SmartCard, Session(Start, 0, StateChangeEventType.BlowerOff), Reconnect(Start.AddHours(1), 30));
+            Assert.Equal(new[] { "Session duration is less than or equal to zero", "Missing blower on event record in session" }, Messages(new UDFDownloadValidator().Validate(afterEmpty)));
+            Assert.Equal(3, Assert.Single(afterEmpty.Sessions).EventLog.Count);
         }
 
         [Fact]
@@ -225,6 +232,10 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation.Tests
             Assert.Same(first, Assert.Single(download.Sessions));
             Assert.Equal(TimeSpan.FromMinutes(60), first.Duration);
             Assert.Equal(TimeSpan.FromMinutes(60), first.EventLog.Last().EventRelativeTime);
+
+            UDFv1Download nothingBefore = Download(DeviceDataSource.SmartCard, Session(Start, 30, State(StateChangeEventType.NotDetectingMask, 0)));
+            Assert.Equal(new[] { "Unable to merge therapy sessions" }, Messages(new UDFDownloadValidator().Validate(nothingBefore)));
+            Assert.Equal(0, nothingBefore.Sessions.Count);
         }
 
         [Theory]
