@@ -556,7 +556,7 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
         ///@7QR_URS_ID@
         private static ValidationResults ValidateSupportedCDBVersions(CardDataBlock cdb)
         {
-            ValidationResults supportedCDBVersions = new ValidationResults();
+            ValidationResults cdbVersionValidationResults = new ValidationResults();
 
             // Versions 1 to 4, 6 to 10 and 12 to 14 are accepted without a result. Versions 5 and
             // 11 are reported as unsupported, 255 as an empty card, and any other value as an
@@ -567,11 +567,11 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                 // Version 11 is the Jade version - not supported
                 case 5:
                 case 11:
-                    supportedCDBVersions.AddResult(new ValidationResult(UNSUPPORTED_CDB_VERSION_MSG, cdb, InvalidSmartcardFormatException.SmartCardDownloadFailureReasons.SMARTCARD_VERSION_NOT_SUPPORTED.ToString(), ParserValidationResultSeverity.ERROR.ToString(), null));
+                    cdbVersionValidationResults.AddResult(new ValidationResult(UNSUPPORTED_CDB_VERSION_MSG, cdb, InvalidSmartcardFormatException.SmartCardDownloadFailureReasons.SMARTCARD_VERSION_NOT_SUPPORTED.ToString(), ParserValidationResultSeverity.ERROR.ToString(), null));
                     break;
                 // Version 255 is reported under a not-found reason rather than a version reason.
                 case 255:
-                    supportedCDBVersions.AddResult(new ValidationResult(EMPTY_CDB_MSG, cdb, InvalidSmartcardFormatException.SmartCardDownloadFailureReasons.SMARTCARD_NOT_FOUND.ToString(), ParserValidationResultSeverity.ERROR.ToString(), null));
+                    cdbVersionValidationResults.AddResult(new ValidationResult(EMPTY_CDB_MSG, cdb, InvalidSmartcardFormatException.SmartCardDownloadFailureReasons.SMARTCARD_NOT_FOUND.ToString(), ParserValidationResultSeverity.ERROR.ToString(), null));
                     break;
                 case 1:
                     break;
@@ -600,10 +600,10 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                 default:
                     /// Note: The unsupported card message needs to be here before INVALID_CDB_VERSION_MSG 
                     // so the smartcard handler has the opportunity to show unsupported and descriptive error. 
-                    supportedCDBVersions.AddResult(new ValidationResult(INVALID_CDB_VERSION_MSG, cdb, InvalidSmartcardFormatException.SmartCardDownloadFailureReasons.SMARTCARD_VERSION_NOT_SUPPORTED.ToString(), ParserValidationResultSeverity.ERROR.ToString(), null));
+                    cdbVersionValidationResults.AddResult(new ValidationResult(INVALID_CDB_VERSION_MSG, cdb, InvalidSmartcardFormatException.SmartCardDownloadFailureReasons.SMARTCARD_VERSION_NOT_SUPPORTED.ToString(), ParserValidationResultSeverity.ERROR.ToString(), null));
                     break;
             }
-            return supportedCDBVersions;
+            return cdbVersionValidationResults;
         }
 
         ///@7QR_URS_ID@

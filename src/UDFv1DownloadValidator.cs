@@ -36,11 +36,11 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
             if (udfDownload != null)
             {
                 UDFv1Packet udfv1Packet;
-                foreach (UDFPacket temp in udfDownload.InvalidPackets)
+                foreach (UDFPacket invalidPacket in udfDownload.InvalidPackets)
                 {
                     // Errors come only from invalid packets that are UDFv1Packet. Packets of other
                     // types are skipped without a result.
-                    udfv1Packet = temp as UDFv1Packet;
+                    udfv1Packet = invalidPacket as UDFv1Packet;
                     if (udfv1Packet != null)
                     {
                         results.AddAllResults(udfv1Packet.Errors);
@@ -273,7 +273,7 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                 mergedSession.Duration += (newSessionOffset + source.Duration);
                 mergedSession.StopCondition = source.StopCondition;
 
-                TherapyDeviceSummary originalSummary = null;
+                TherapyDeviceSummary rebuiltSummary = null;
                 PressureHistogram pHistogram = null;
                 // A summary or histogram is rebuilt only when both sessions have one. Otherwise
                 // ClearStatistics leaves the merged session without it.
@@ -281,7 +281,7 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                 {
                     // The summary is rebuilt from the merged event log, not added up from the two
                     // old summaries.
-                    originalSummary = GenerateCompleteSummary(mergedSession);
+                    rebuiltSummary = GenerateCompleteSummary(mergedSession);
                 }
                 if (dest.HasPressureHistogram && source.HasPressureHistogram)
                 {
@@ -289,9 +289,9 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                 }
 
                 mergedSession.ClearStatistics();
-                if (originalSummary != null)
+                if (rebuiltSummary != null)
                 {
-                    mergedSession.AddStatistics(originalSummary);
+                    mergedSession.AddStatistics(rebuiltSummary);
                 }
                 if (pHistogram != null)
                 {

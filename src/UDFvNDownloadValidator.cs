@@ -24,20 +24,20 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
 
             if (udfDownload != null)
             {
-                foreach (UDFPacket temp in udfDownload.InvalidPackets)
+                foreach (UDFPacket invalidPacket in udfDownload.InvalidPackets)
                 {
-                    results.AddAllResults(temp.Errors);
+                    results.AddAllResults(invalidPacket.Errors);
                 }
 
                 //check to see if the device sends diagnostics we need to investigate and flag them
                 if (udfDownload.DeviceDiagnostics!=null)
                 {
-                    foreach (DeviceDiagnostic tempDiag in udfDownload.DeviceDiagnostics)
+                    foreach (DeviceDiagnostic diagnostic in udfDownload.DeviceDiagnostics)
                     {
                         // Every Data diagnostic with code 1 adds its own warning, so repeated
                         // diagnostics give repeated results. The target is null and the key is the
                         // error type's name.
-                        if (tempDiag.Category == DeviceDiagnosticCategory.Data && tempDiag.Code == 1)
+                        if (diagnostic.Category == DeviceDiagnosticCategory.Data && diagnostic.Code == 1)
                         {
                             results.AddResult(new ValidationResult(Utility.ConvertEnumToString<UDFParserErrorType>(UDFParserErrorType.FirmwareAndProtocolMisaligned), null, UDFParserErrorType.FirmwareAndProtocolMisaligned.ToString(), ParserValidationResultSeverity.Warning.ToString(), null));
                         }
