@@ -164,7 +164,7 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                         }
 
                         // Verify the SessionStatistics
-                        if (currentSession.Duration > TimeSpan.Zero && sessionResult.IsValid && currentSession.HasStatisticData && sessionResult.IsValid)
+                        if (currentSession.Duration > TimeSpan.Zero && sessionResult.IsValid && currentSession.HasStatisticData)
                         {
                             IEnumerator summaryEnumerator = currentSession.SessionStatistics.GetEnumerator();
                             int histogramCount = 0;

@@ -363,7 +363,6 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
         /// <returns>The total summary object that was updated.</returns>
         private static TherapyDeviceSummary GenerateCompleteSummary(TherapySession session)
         {
-            TherapyDeviceSummary summary = null;
             XpapFamilyFC0andFC1SummaryBuilder summaryBuilder = new XpapFamilyFC0andFC1SummaryBuilder();
             summaryBuilder.SetModeInitialize(session.TherapyMode);
 
@@ -398,8 +397,7 @@ namespace Zentevik.Obtedex.TherapyParsing.Validation
                     ParseStateChangeEventSummary(summaryBuilder, (StateChangeEvent)dEvent);
                 }
             }
-            summary = summaryBuilder.CompleteSummary();
-            return summary;
+            return summaryBuilder.CompleteSummary();
         }
 
         private static void ParseTherapyEventSummary(XpapFamilyFC0andFC1SummaryBuilder summaryBuilder, TherapyEvent te)
